@@ -1,0 +1,125 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Drives the player car through its wheel colliders and rolls the visible chassis up to 8 degrees
+/// while an arrow key is held.
+/// </summary>
+public class CarMovement : MonoBehaviour
+{
+    public GameObject CarChasis;
+    float tRotateParam = 0;
+    float tRotateBackParam = 0;
+    public bool left;
+    public bool right;
+    float rotAngleLeft = -8;
+    float rotAngleRight = 8;
+    float rotAngle = 0;
+    public Animator chasisAnim;
+    bool locked = false;
+    private void Start()
+    {
+        chasisAnim = CarChasis.GetComponent<Animator>();
+    }
+    [System.Serializable]
+    public class AxleInfo
+    {
+        public WheelCollider leftWheel;
+        public WheelCollider rightWheel;
+        public bool motor; // is this wheel attached to motor?
+        public bool steering; // does this wheel apply steer angle?
+    }
+
+    public List<AxleInfo> axleInfos;
+    public float maxMotorTorque;
+    public float maxSteeringAngle;
+
+    public void FixedUpdate()
+    {
+        // Torque and steer come straight from the input axes in the range -1..1, so maxMotorTorque
+        // and maxSteeringAngle are the full-deflection values.
+        float motor = maxMotorTorque * Input.GetAxis("Vertical");
+        float steering = maxSteeringAngle * Input.GetAxis("Horizontal");
+
+        foreach (AxleInfo axleInfo in axleInfos)
+        {
+            if (axleInfo.steering)
+            {
+                axleInfo.leftWheel.steerAngle = steering;
+                axleInfo.rightWheel.steerAngle = steering;
+            }
+            if (axleInfo.motor)
+            {
+                axleInfo.leftWheel.motorTorque = motor;
+                axleInfo.rightWheel.motorTorque = motor;
+            }
+        }
+    }
+    void Update()
+    {
+        float fixEu = CarChasis.transform.localEulerAngles.x;
+        float fixEu2 = CarChasis.transform.localEulerAngles.y;
+        float fixEu3 = CarChasis.transform.localEulerAngles.z;
+
+        //if left key is down
+        if(Input.GetKey(KeyCode.LeftArrow))
+        {
+            // The lerp factor grows by a tenth of the frame time, so it reaches 1 only after about
+            // ten seconds of holding the key.
+            tRotateParam += Time.deltaTime * 0.1f;
+            // Eight degrees of roll is applied only while the chassis z angle reads above 352,
+            // because Unity reports a left roll of -8 as 352; once the lean reaches that value or
+            // tRotateParam reaches 1, leaning stops.
+            if(tRotateParam < 1 && fixEu3 > 360 - 8)
+            {
+                rotAngle = Mathf.Lerp(rotAngle, rotAngleLeft, tRotateParam);
+                CarChasis.transform.localEulerAngles = new Vector3(fixEu, fixEu2, rotAngle);
+            }
+            else
+            {
+                // Resets the return-to-level blend so that releasing the key after a full lean
+                // starts the return from zero.
+                tRotateBackParam = 0;
+            }
+
+        }
+
+        else if(Input.GetKeyUp(KeyCode.LeftArrow))
+        {
+            chasisAnim.SetBool("Left", false);
+        }
+        else if(Input.GetKey(KeyCode.RightArrow))
+        {
+            tRotateParam += Time.deltaTime * 0.1f;
+            // The lerp starts from the current reported angle, which lies in 0..360, so a chassis
+            // still rolled left (around 352) is lerped toward 8 across most of a full turn.
+            float rot = Mathf.Lerp(fixEu3, rotAngleRight, tRotateParam);
+            if(tRotateParam < 1)
+            {
+                Debug.Log(fixEu3);
+                CarChasis.transform.localEulerAngles = new Vector3(fixEu, fixEu2, rot);
+            }
+        }
+        else if(Input.GetKeyUp(KeyCode.RightArrow))
+        {
+            chasisAnim.SetBool("Right", false);
+        }
+        else
+        {
+            // Returning to level takes about ten seconds, as tRotateBackParam also rises by a
+            // tenth of the frame time; when it reaches 1, tRotateParam is cleared for the next
+            // lean.
+            if(tRotateBackParam < 1)
+            {
+                tRotateBackParam += Time.deltaTime * 0.1f;
+                tRotateParam -= Time.deltaTime * 0.1f;
+                float rot = Mathf.Lerp(fixEu3, 0, tRotateBackParam);
+                CarChasis.transform.localEulerAngles = new Vector3(fixEu, fixEu2, rot);
+            }
+            else
+            {
+                tRotateParam = 0;
+            }
+        }
+    }
+}

@@ -1,0 +1,105 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Same axle drive as CarMovement, but the chassis roll is computed from a single blend factor that
+/// also serves to lean back.
+/// </summary>
+public class CarMovementAI : MonoBehaviour
+{
+    public GameObject CarChasis;
+    float tRotateParam = 0;
+    public bool left;
+    public bool right;
+    float rotAngleLeft = -8;
+    float rotAngleRight = 8;
+    public Animator chasisAnim;
+    bool locked = false;
+    private void Start()
+    {
+        chasisAnim = CarChasis.GetComponent<Animator>();
+    }
+    [System.Serializable]
+    public class AxleInfo
+    {
+        public WheelCollider leftWheel;
+        public WheelCollider rightWheel;
+        public bool motor; // is this wheel attached to motor?
+        public bool steering; // does this wheel apply steer angle?
+    }
+
+    public List<AxleInfo> axleInfos;
+    public float maxMotorTorque;
+    public float maxSteeringAngle;
+
+    public void FixedUpdate()
+    {
+        // Reads the same player input axes as CarMovement, so every car carrying this component
+        // responds to the player's keys.
+        float motor = maxMotorTorque * Input.GetAxis("Vertical");
+        float steering = maxSteeringAngle * Input.GetAxis("Horizontal");
+
+        foreach (AxleInfo axleInfo in axleInfos)
+        {
+            if (axleInfo.steering)
+            {
+                axleInfo.leftWheel.steerAngle = steering;
+                axleInfo.rightWheel.steerAngle = steering;
+            }
+            if (axleInfo.motor)
+            {
+                axleInfo.leftWheel.motorTorque = motor;
+                axleInfo.rightWheel.motorTorque = motor;
+            }
+        }
+    }
+    void Update()
+    {
+        float fixEu = CarChasis.transform.localEulerAngles.x;
+        float fixEu2 = CarChasis.transform.localEulerAngles.y;
+        float fixEu3 = CarChasis.transform.localEulerAngles.z;
+
+        //if left key is down
+
+        float yRot = 0;
+        if(Input.GetKey(KeyCode.LeftArrow))
+        {
+            tRotateParam += Time.deltaTime * 0.1f;
+            // Left roll is lerped from 0 toward -8 instead of from the current angle, so the lean
+            // always follows tRotateParam directly.
+            yRot = (Mathf.Lerp(0, rotAngleLeft, tRotateParam));
+            // A left roll is stored as 352 or more, so this test lets the lean continue only while
+            // the chassis is inside the left lean band.
+            if(tRotateParam < 1 && fixEu3 > 360 - 8)
+            {
+                CarChasis.transform.localEulerAngles = new Vector3(fixEu, fixEu2, yRot);
+            }
+
+        }
+
+        else if(Input.GetKeyUp(KeyCode.LeftArrow))
+        {
+            chasisAnim.SetBool("Left", false);
+        }
+        else if(Input.GetKey(KeyCode.RightArrow))
+        {
+            tRotateParam += Time.deltaTime * 0.1f;
+            yRot = (Mathf.Lerp(fixEu3, rotAngleRight, tRotateParam));
+            if(tRotateParam < 1)
+            {
+                CarChasis.transform.localEulerAngles = new Vector3(fixEu, fixEu2, yRot);
+            }
+
+        }
+        else if(Input.GetKeyUp(KeyCode.RightArrow))
+        {
+            chasisAnim.SetBool("Right", false);
+        }
+        else if(tRotateParam > 0)
+        {
+            tRotateParam -= Time.deltaTime * 0.1f;
+            yRot = (Mathf.Lerp(fixEu3, 0, tRotateParam));
+            CarChasis.transform.localEulerAngles = new Vector3(fixEu, fixEu2, yRot);
+        }
+    }
+}
