@@ -264,6 +264,7 @@ public class GarageManager : MonoBehaviour
                     PlayerPrefs.SetInt(boughtCarsKEY, 7);
                 }
             }
+            boughtCarsInt = PlayerPrefs.GetInt(boughtCarsKEY, 4);
 
             buySound.Play();
 

@@ -115,6 +115,7 @@ public class MenuManager : MonoBehaviour
 
 	public void PlayBtn()
 	{
+		Application.LoadLevel ("Garage");
 	}
 
 	public void LoadLevel (int lvl)
