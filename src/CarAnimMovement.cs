@@ -607,8 +607,8 @@ public class CarAnimMovement: MonoBehaviour
 	public void BrakeUp()
 	{
 		if (!GameManager.gameover) {
-			tireRenderer [0].gameObject.SetActive (false);
-			tireRenderer [1].gameObject.SetActive (false);
+			tireRenderer [0].enabled = false;
+			tireRenderer [1].enabled = false;
 			engineSound.Play ();
 			brakePressed = false;
 		}
