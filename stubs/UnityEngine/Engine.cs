@@ -4,7 +4,6 @@
 // calls; they are not engine API.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 

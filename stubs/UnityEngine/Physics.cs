@@ -132,13 +132,12 @@ namespace UnityEngine
 			foreach (var c in Colliders().Where(c => !c.isTrigger))
 			{
 				float enter = 0, exit = float.MaxValue;
+				bool inside = true;
 				Vector3 min = c.Min, max = c.Max;
 				for (int axis = 0; axis < 3; axis++)
 				{
-					float o = axis == 0 ? ray.origin.x : axis == 1 ? ray.origin.y : ray.origin.z;
-					float d = axis == 0 ? ray.direction.x : axis == 1 ? ray.direction.y : ray.direction.z;
-					float lo = axis == 0 ? min.x : axis == 1 ? min.y : min.z;
-					float hi = axis == 0 ? max.x : axis == 1 ? max.y : max.z;
+					float o = ray.origin[axis], d = ray.direction[axis], lo = min[axis], hi = max[axis];
+					inside &= o >= lo && o <= hi;
 					if (d == 0)
 					{
 						if (o < lo || o > hi)
@@ -149,7 +148,6 @@ namespace UnityEngine
 					enter = Math.Max(enter, Math.Min(t1, t2));
 					exit = Math.Min(exit, Math.Max(t1, t2));
 				}
-				bool inside = ray.origin.x >= min.x && ray.origin.x <= max.x && ray.origin.y >= min.y && ray.origin.y <= max.y && ray.origin.z >= min.z && ray.origin.z <= max.z;
 				if (!inside && enter <= exit && enter <= nearest)
 				{
 					nearest = enter;
