@@ -4,8 +4,6 @@ using static Scene;
 
 public class ActionTests
 {
-	static float Z => Player.transform.position.z;
-
 	static void NearMiss(float x = 2)
 	{
 		Traffic(x, Z);
@@ -47,7 +45,7 @@ public class ActionTests
 	public void FiveNearMissesInAComboSmashTheTrafficForTenSeconds()
 	{
 		Run(0);
-		Object.Destroy(Get<TrafficManager>("TrafficManager"));
+		NoTraffic();
 		Input.SetKey(KeyCode.UpArrow, true);
 		for (int i = 0; i < 5; i++)
 			NearMiss(i % 2 == 0 ? 2 : -2);
@@ -84,7 +82,7 @@ public class ActionTests
 	public void NitroBoostsWhileTheTankLasts()
 	{
 		Run(0);
-		Object.Destroy(Get<TrafficManager>("TrafficManager"));
+		NoTraffic();
 		NearMiss(2);
 		NearMiss(-2);
 		var car = Get<CarAnimMovement>("P1");
@@ -153,7 +151,7 @@ public class ActionTests
 	public void SecondsAboveFiftyCountWhileTheyLast()
 	{
 		Run(1);
-		Object.Destroy(Get<TrafficManager>("TrafficManager"));
+		NoTraffic();
 		Key(KeyCode.UpArrow, true);
 		while (Speed <= 50)
 			Engine.Frame();

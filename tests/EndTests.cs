@@ -5,8 +5,6 @@ using static Scene;
 
 public class EndTests
 {
-	static float Z => Player.transform.position.z;
-
 	/// <summary>A run at 1234 m with two close calls and three top-speed seconds that ends in a
 	/// traffic car.</summary>
 	static GameObject Crash(params (string key, int value)[] prefs)

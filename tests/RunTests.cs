@@ -30,7 +30,7 @@ public class RunTests
 	public void ThrottleClimbsThroughTheGearsToTheChosenCarsCap()
 	{
 		Run(2);
-		Object.Destroy(Get<TrafficManager>("TrafficManager"));
+		NoTraffic();
 		Assert.Equal(15, Speed);
 		Key(KeyCode.UpArrow, true);
 		Engine.Run(0.96f);
@@ -58,7 +58,7 @@ public class RunTests
 	public void BrakingSlowsToFifteenWithLightsTrailsAndSound()
 	{
 		Run(0);
-		Object.Destroy(Get<TrafficManager>("TrafficManager"));
+		NoTraffic();
 		var car = Get<CarAnimMovement>("P1");
 		Click<CarAnimMovement>("P1", c => c.RaceBtnDown());
 		Engine.Run(8);
@@ -132,7 +132,7 @@ public class RunTests
 	public void DistanceScoreAndTheRoadPiecesFollowTheCar()
 	{
 		Run(0);
-		Object.Destroy(Get<TrafficManager>("TrafficManager"));
+		NoTraffic();
 		var road = Get<GameManager>("GameManager").Terrains;
 		Player.transform.position = new Vector3(0, 0, 400);
 		Engine.Frame();

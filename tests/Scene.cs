@@ -40,6 +40,7 @@ static class Scene
 	public static string Text(string name) => Get<UnityEngine.UI.Text>(name).text;
 
 	public static GameObject Player => CarAnimMovement.playerCar;
+	public static float Z => Player.transform.position.z;
 	public static float Speed => Player.GetComponent<Rigidbody>().velocity.z;
 
 	public static void Key(KeyCode key, bool down)
@@ -65,6 +66,9 @@ static class Scene
 		finally { Console.SetOut(saved); }
 		return output.ToString();
 	}
+
+	/// <summary>Stops the run's own traffic, so that only the cars a test places are on the road.</summary>
+	public static void NoTraffic() => UnityEngine.Object.Destroy(Get<TrafficManager>("TrafficManager"));
 
 	/// <summary>A traffic car from the scene's own prefab, placed as TrafficManager places one.</summary>
 	public static GameObject Traffic(float x, float z, int lane = 2)
