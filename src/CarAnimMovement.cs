@@ -140,7 +140,7 @@ public class CarAnimMovement: MonoBehaviour
         playerCar = this.gameObject;
         rigidCar = this.gameObject.GetComponent<Rigidbody>();
         engineSound = this.gameObject.GetComponent<AudioSource>();
-		clipToPlay = Random.Range(0, crashClips.Length - 1);
+		clipToPlay = Random.Range(0, crashClips.Length);
     }
     void RESET()
     {
@@ -238,7 +238,7 @@ public class CarAnimMovement: MonoBehaviour
 					tHornOnParam += Time.deltaTime * 2.5f;
 
 					headLightL.range = Mathf.Lerp (headLightL.range, 18f, tHornOnParam);
-					headLightR.range = Mathf.Lerp (headLightL.range, 18f, tHornOnParam);
+					headLightR.range = Mathf.Lerp (headLightR.range, 18f, tHornOnParam);
 				}
 			} else {
 				hornPressed = false;

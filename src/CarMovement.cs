@@ -67,10 +67,10 @@ public class CarMovement : MonoBehaviour
             // The lerp factor grows by a tenth of the frame time, so it reaches 1 only after about
             // ten seconds of holding the key.
             tRotateParam += Time.deltaTime * 0.1f;
-            // Eight degrees of roll is applied only while the chassis z angle reads above 352,
-            // because Unity reports a left roll of -8 as 352; once the lean reaches that value or
-            // tRotateParam reaches 1, leaning stops.
-            if(tRotateParam < 1 && fixEu3 > 360 - 8)
+            tRotateBackParam = 0;
+            // The roll is applied until the chassis reaches the full left lean of -8 (which Unity
+            // reports as 352) or tRotateParam reaches 1.
+            if(tRotateParam < 1 && Mathf.DeltaAngle(0, fixEu3) > rotAngleLeft)
             {
                 rotAngle = Mathf.Lerp(rotAngle, rotAngleLeft, tRotateParam);
                 CarChasis.transform.localEulerAngles = new Vector3(fixEu, fixEu2, rotAngle);
@@ -91,9 +91,10 @@ public class CarMovement : MonoBehaviour
         else if(Input.GetKey(KeyCode.RightArrow))
         {
             tRotateParam += Time.deltaTime * 0.1f;
-            // The lerp starts from the current reported angle, which lies in 0..360, so a chassis
-            // still rolled left (around 352) is lerped toward 8 across most of a full turn.
-            float rot = Mathf.Lerp(fixEu3, rotAngleRight, tRotateParam);
+            tRotateBackParam = 0;
+            // The lerp starts from the current reported angle and takes the shorter way, so a
+            // chassis still rolled left (around 352) turns a few degrees toward 8.
+            float rot = Mathf.LerpAngle(fixEu3, rotAngleRight, tRotateParam);
             if(tRotateParam < 1)
             {
                 Debug.Log(fixEu3);
@@ -113,7 +114,7 @@ public class CarMovement : MonoBehaviour
             {
                 tRotateBackParam += Time.deltaTime * 0.1f;
                 tRotateParam -= Time.deltaTime * 0.1f;
-                float rot = Mathf.Lerp(fixEu3, 0, tRotateBackParam);
+                float rot = Mathf.LerpAngle(fixEu3, 0, tRotateBackParam);
                 CarChasis.transform.localEulerAngles = new Vector3(fixEu, fixEu2, rot);
             }
             else

@@ -68,9 +68,9 @@ public class CarMovementAI : MonoBehaviour
             // Left roll is lerped from 0 toward -8 instead of from the current angle, so the lean
             // always follows tRotateParam directly.
             yRot = (Mathf.Lerp(0, rotAngleLeft, tRotateParam));
-            // A left roll is stored as 352 or more, so this test lets the lean continue only while
-            // the chassis is inside the left lean band.
-            if(tRotateParam < 1 && fixEu3 > 360 - 8)
+            // A left roll is stored as 352 or more, so this test lets the lean continue until the
+            // chassis reaches the full left lean of -8.
+            if(tRotateParam < 1 && Mathf.DeltaAngle(0, fixEu3) > rotAngleLeft)
             {
                 CarChasis.transform.localEulerAngles = new Vector3(fixEu, fixEu2, yRot);
             }
@@ -84,7 +84,7 @@ public class CarMovementAI : MonoBehaviour
         else if(Input.GetKey(KeyCode.RightArrow))
         {
             tRotateParam += Time.deltaTime * 0.1f;
-            yRot = (Mathf.Lerp(fixEu3, rotAngleRight, tRotateParam));
+            yRot = (Mathf.LerpAngle(fixEu3, rotAngleRight, tRotateParam));
             if(tRotateParam < 1)
             {
                 CarChasis.transform.localEulerAngles = new Vector3(fixEu, fixEu2, yRot);
@@ -98,7 +98,7 @@ public class CarMovementAI : MonoBehaviour
         else if(tRotateParam > 0)
         {
             tRotateParam -= Time.deltaTime * 0.1f;
-            yRot = (Mathf.Lerp(fixEu3, 0, tRotateParam));
+            yRot = (Mathf.LerpAngle(fixEu3, 0, tRotateParam));
             CarChasis.transform.localEulerAngles = new Vector3(fixEu, fixEu2, yRot);
         }
     }

@@ -41,8 +41,8 @@ public class TrafficCarScript : MonoBehaviour
 		rightImmediateRay = new Ray(rayPt.position, new Vector3(1,0,0));
 		leftImmediateRay = new Ray (rayPt.position, new Vector3(-1,0,0));
 
-		// Side rays are built once from the spawn position at height 1 and are never moved with
-		// the car.
+		// Side rays are built from the spawn position at height 1; FixedUpdate moves them with the
+		// car before each lane-change check.
 		rightRay = new Ray(new Vector3(gameObject.transform.position.x, 1,gameObject.transform.position.z), new Vector3(1,0,0));
 		leftRay = new Ray(new Vector3(gameObject.transform.position.x, 1,gameObject.transform.position.z), new Vector3(-1,0,0));
 		rightBehindRay = new Ray(new Vector3(gameObject.transform.position.x, 1,gameObject.transform.position.z), new Vector3(1,0,-1));
@@ -142,6 +142,8 @@ public class TrafficCarScript : MonoBehaviour
 			}
 		} else if(shouldTurn == 1) 
 		{
+			rightRay.origin = leftRay.origin = rightBehindRay.origin = leftBehindRay.origin = new Vector3(gameObject.transform.position.x, 1,gameObject.transform.position.z);
+			rightForwardRay.origin = leftForwardRay.origin = rightImmediateRay.origin = leftImmediateRay.origin = rayPt.position;
 			if (rightOrLeft == 0) {
 				// Any side ray hitting within 2 units cancels the lane change for good by clearing
 				// shouldTurn and the sideways velocity.
@@ -177,6 +179,7 @@ public class TrafficCarScript : MonoBehaviour
 		} else {
 			rb.velocity = new Vector3 (0, 0, rb.velocity.z);
 			IndicatorLights.transform.GetChild (0).gameObject.SetActive(false);
+			shouldTurn = 0;
 		}
 	}
 
@@ -192,6 +195,7 @@ public class TrafficCarScript : MonoBehaviour
 		} else {
 			rb.velocity = new Vector3 (0, 0, rb.velocity.z);
 			IndicatorLights.transform.GetChild (1).gameObject.SetActive(false);
+			shouldTurn = 0;
 		}
 	}
 

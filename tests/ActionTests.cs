@@ -137,9 +137,10 @@ public class ActionTests
 		Engine.Run(1);
 		Assert.InRange(car.transform.position.x, 2, 2.05f);
 
-		Player.transform.position = new Vector3(-5.5f, 0, Z);
 		var blocked = Traffic(-5.5f, Z + 18, 0).GetComponent<TrafficCarScript>();
-		Object.Destroy(Traffic(-3, Z + 18).GetComponent<TrafficCarScript>());
+		Engine.Run(1);
+		Player.transform.position = new Vector3(-5.5f, 0, blocked.transform.position.z - 18);
+		Object.Destroy(Traffic(-3, blocked.transform.position.z).GetComponent<TrafficCarScript>());
 		Engine.Frame();
 		Click<CarAnimMovement>("P1", c => c.HornBtnDown());
 		Click<CarAnimMovement>("P1", c => c.HornBtnUp());

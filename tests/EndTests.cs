@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -66,8 +67,12 @@ public class EndTests
 	[Fact]
 	public void TheScorePanelCountsUpToTheRunsTotals()
 	{
-		Crash();
-		Engine.Run(0.04f);
+		var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		comma.NumberFormat.NumberDecimalSeparator = ",";
+		var saved = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = comma;
+		try { Crash(); Engine.Run(0.04f); }
+		finally { CultureInfo.CurrentCulture = saved; }
 		var sound = Get<AudioSource>("ScorePanel");
 		Assert.True(sound.isPlaying);
 		bool Playing(string lane) => Get<Animation>(lane).isPlaying;

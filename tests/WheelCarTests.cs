@@ -72,6 +72,31 @@ public class WheelCarTests
 		Assert.InRange(chassis.localEulerAngles.z, 0, 0.01f);
 		Key(KeyCode.RightArrow, true);
 		Assert.InRange(chassis.localEulerAngles.z, 0.01f, 0.05f);
+		Engine.Run(1);
+		Key(KeyCode.RightArrow, false);
+		Engine.Run(11);
+		Assert.InRange(chassis.localEulerAngles.z, 0, 0.01f);
+	}
+
+	/// <summary>The chassis roll in -180..180 degrees, left lean negative.</summary>
+	static float Roll(Transform chassis) => Mathf.DeltaAngle(0, chassis.localEulerAngles.z);
+
+	[Theory]
+	[InlineData(typeof(CarMovement))]
+	[InlineData(typeof(CarMovementAI))]
+	public void TheChassisRollsLeftFromLevelAndTurnsBackTheShortWay(Type behaviour)
+	{
+		var chassis = Lay(behaviour).chassis;
+		Key(KeyCode.LeftArrow, true);
+		Engine.Run(1);
+		float rolled = Roll(chassis);
+		Assert.InRange(rolled, -8, -0.5f);
+		Key(KeyCode.LeftArrow, false);
+		Engine.Run(0.5f);
+		Assert.InRange(Roll(chassis), rolled, 0.01f);
+		Key(KeyCode.RightArrow, true);
+		Engine.Run(0.5f);
+		Assert.InRange(Roll(chassis), 0, 8.01f);
 	}
 
 	[Fact]

@@ -112,6 +112,9 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0, 1);
+		/// <summary>The shortest turn from current to target, in -180..180 degrees.</summary>
+		public static float DeltaAngle(float current, float target) => ((target - current) % 360 + 540) % 360 - 180;
+		public static float LerpAngle(float a, float b, float t) => a + DeltaAngle(a, b) * Math.Clamp(t, 0, 1);
 		public static float Round(float f) => (float)Math.Round(f);
 		public static int RoundToInt(float f) => (int)Math.Round(f);
 	}
