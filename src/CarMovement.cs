@@ -67,6 +67,7 @@ public class CarMovement : MonoBehaviour
             // The lerp factor grows by a tenth of the frame time, so it reaches 1 only after about
             // ten seconds of holding the key.
             tRotateParam += Time.deltaTime * 0.1f;
+            // Resets the return-to-level blend so that releasing the key starts the return from zero.
             tRotateBackParam = 0;
             // The roll is applied until the chassis reaches the full left lean of -8 (which Unity
             // reports as 352) or tRotateParam reaches 1.
@@ -74,12 +75,6 @@ public class CarMovement : MonoBehaviour
             {
                 rotAngle = Mathf.Lerp(rotAngle, rotAngleLeft, tRotateParam);
                 CarChasis.transform.localEulerAngles = new Vector3(fixEu, fixEu2, rotAngle);
-            }
-            else
-            {
-                // Resets the return-to-level blend so that releasing the key after a full lean
-                // starts the return from zero.
-                tRotateBackParam = 0;
             }
 
         }
