@@ -57,9 +57,9 @@ public class CarMovement : MonoBehaviour
     }
     void Update()
     {
-        float fixEu = CarChasis.transform.localEulerAngles.x;
-        float fixEu2 = CarChasis.transform.localEulerAngles.y;
-        float fixEu3 = CarChasis.transform.localEulerAngles.z;
+        float eulerX = CarChasis.transform.localEulerAngles.x;
+        float eulerY = CarChasis.transform.localEulerAngles.y;
+        float eulerZ = CarChasis.transform.localEulerAngles.z;
 
         //if left key is down
         if(Input.GetKey(KeyCode.LeftArrow))
@@ -71,10 +71,10 @@ public class CarMovement : MonoBehaviour
             tRotateBackParam = 0;
             // The roll is applied until the chassis reaches the full left lean of -8 (which Unity
             // reports as 352) or tRotateParam reaches 1.
-            if(tRotateParam < 1 && Mathf.DeltaAngle(0, fixEu3) > rotAngleLeft)
+            if(tRotateParam < 1 && Mathf.DeltaAngle(0, eulerZ) > rotAngleLeft)
             {
                 rotAngle = Mathf.Lerp(rotAngle, rotAngleLeft, tRotateParam);
-                CarChasis.transform.localEulerAngles = new Vector3(fixEu, fixEu2, rotAngle);
+                CarChasis.transform.localEulerAngles = new Vector3(eulerX, eulerY, rotAngle);
             }
 
         }
@@ -89,11 +89,11 @@ public class CarMovement : MonoBehaviour
             tRotateBackParam = 0;
             // The lerp starts from the current reported angle and takes the shorter way, so a
             // chassis still rolled left (around 352) turns a few degrees toward 8.
-            float rot = Mathf.LerpAngle(fixEu3, rotAngleRight, tRotateParam);
+            float rot = Mathf.LerpAngle(eulerZ, rotAngleRight, tRotateParam);
             if(tRotateParam < 1)
             {
-                Debug.Log(fixEu3);
-                CarChasis.transform.localEulerAngles = new Vector3(fixEu, fixEu2, rot);
+                Debug.Log(eulerZ);
+                CarChasis.transform.localEulerAngles = new Vector3(eulerX, eulerY, rot);
             }
         }
         else if(Input.GetKeyUp(KeyCode.RightArrow))
@@ -109,8 +109,8 @@ public class CarMovement : MonoBehaviour
             {
                 tRotateBackParam += Time.deltaTime * 0.1f;
                 tRotateParam -= Time.deltaTime * 0.1f;
-                float rot = Mathf.LerpAngle(fixEu3, 0, tRotateBackParam);
-                CarChasis.transform.localEulerAngles = new Vector3(fixEu, fixEu2, rot);
+                float rot = Mathf.LerpAngle(eulerZ, 0, tRotateBackParam);
+                CarChasis.transform.localEulerAngles = new Vector3(eulerX, eulerY, rot);
             }
             else
             {

@@ -55,9 +55,9 @@ public class CarMovementAI : MonoBehaviour
     }
     void Update()
     {
-        float fixEu = CarChasis.transform.localEulerAngles.x;
-        float fixEu2 = CarChasis.transform.localEulerAngles.y;
-        float fixEu3 = CarChasis.transform.localEulerAngles.z;
+        float eulerX = CarChasis.transform.localEulerAngles.x;
+        float eulerY = CarChasis.transform.localEulerAngles.y;
+        float eulerZ = CarChasis.transform.localEulerAngles.z;
 
         //if left key is down
 
@@ -70,9 +70,9 @@ public class CarMovementAI : MonoBehaviour
             yRot = (Mathf.Lerp(0, rotAngleLeft, tRotateParam));
             // A left roll is stored as 352 or more, so this test lets the lean continue until the
             // chassis reaches the full left lean of -8.
-            if(tRotateParam < 1 && Mathf.DeltaAngle(0, fixEu3) > rotAngleLeft)
+            if(tRotateParam < 1 && Mathf.DeltaAngle(0, eulerZ) > rotAngleLeft)
             {
-                CarChasis.transform.localEulerAngles = new Vector3(fixEu, fixEu2, yRot);
+                CarChasis.transform.localEulerAngles = new Vector3(eulerX, eulerY, yRot);
             }
 
         }
@@ -84,10 +84,10 @@ public class CarMovementAI : MonoBehaviour
         else if(Input.GetKey(KeyCode.RightArrow))
         {
             tRotateParam += Time.deltaTime * 0.1f;
-            yRot = (Mathf.LerpAngle(fixEu3, rotAngleRight, tRotateParam));
+            yRot = (Mathf.LerpAngle(eulerZ, rotAngleRight, tRotateParam));
             if(tRotateParam < 1)
             {
-                CarChasis.transform.localEulerAngles = new Vector3(fixEu, fixEu2, yRot);
+                CarChasis.transform.localEulerAngles = new Vector3(eulerX, eulerY, yRot);
             }
 
         }
@@ -98,8 +98,8 @@ public class CarMovementAI : MonoBehaviour
         else if(tRotateParam > 0)
         {
             tRotateParam -= Time.deltaTime * 0.1f;
-            yRot = (Mathf.LerpAngle(fixEu3, 0, tRotateParam));
-            CarChasis.transform.localEulerAngles = new Vector3(fixEu, fixEu2, yRot);
+            yRot = (Mathf.LerpAngle(eulerZ, 0, tRotateParam));
+            CarChasis.transform.localEulerAngles = new Vector3(eulerX, eulerY, yRot);
         }
     }
 }
