@@ -61,18 +61,18 @@ public class CarMovementAI : MonoBehaviour
 
         //if left key is down
 
-        float yRot = 0;
+        float zRot = 0;
         if(Input.GetKey(KeyCode.LeftArrow))
         {
             tRotateParam += Time.deltaTime * 0.1f;
             // Left roll is lerped from 0 toward -8 instead of from the current angle, so the lean
             // always follows tRotateParam directly.
-            yRot = (Mathf.Lerp(0, rotAngleLeft, tRotateParam));
+            zRot = Mathf.Lerp(0, rotAngleLeft, tRotateParam);
             // A left roll is stored as 352 or more, so this test lets the lean continue until the
             // chassis reaches the full left lean of -8.
             if(tRotateParam < 1 && Mathf.DeltaAngle(0, eulerZ) > rotAngleLeft)
             {
-                CarChasis.transform.localEulerAngles = new Vector3(eulerX, eulerY, yRot);
+                CarChasis.transform.localEulerAngles = new Vector3(eulerX, eulerY, zRot);
             }
 
         }
@@ -84,10 +84,10 @@ public class CarMovementAI : MonoBehaviour
         else if(Input.GetKey(KeyCode.RightArrow))
         {
             tRotateParam += Time.deltaTime * 0.1f;
-            yRot = (Mathf.LerpAngle(eulerZ, rotAngleRight, tRotateParam));
+            zRot = Mathf.LerpAngle(eulerZ, rotAngleRight, tRotateParam);
             if(tRotateParam < 1)
             {
-                CarChasis.transform.localEulerAngles = new Vector3(eulerX, eulerY, yRot);
+                CarChasis.transform.localEulerAngles = new Vector3(eulerX, eulerY, zRot);
             }
 
         }
@@ -98,8 +98,8 @@ public class CarMovementAI : MonoBehaviour
         else if(tRotateParam > 0)
         {
             tRotateParam -= Time.deltaTime * 0.1f;
-            yRot = (Mathf.LerpAngle(eulerZ, 0, tRotateParam));
-            CarChasis.transform.localEulerAngles = new Vector3(eulerX, eulerY, yRot);
+            zRot = Mathf.LerpAngle(eulerZ, 0, tRotateParam);
+            CarChasis.transform.localEulerAngles = new Vector3(eulerX, eulerY, zRot);
         }
     }
 }
