@@ -19,8 +19,8 @@ public class ScorePanelManager : MonoBehaviour
 	{
 		// Distance is turned into kilometres and rounded to two decimals, e.g. 1234 becomes 1.23;
 		// both formatting and parsing use the invariant culture's "." separator.
-		string a = (GameManager.dist / 1000).ToString ("f2", CultureInfo.InvariantCulture);
-		totalDist = float.Parse (a, CultureInfo.InvariantCulture.NumberFormat);
+		string distKmText = (GameManager.dist / 1000).ToString ("f2", CultureInfo.InvariantCulture);
+		totalDist = float.Parse (distKmText, CultureInfo.InvariantCulture.NumberFormat);
 		totalMoney = GameManager.money;
 		// Staggered delays make the three lanes animate one after another, each counting 0.6 s
 		// after its animation starts.
