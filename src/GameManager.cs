@@ -206,11 +206,11 @@ public class GameManager : MonoBehaviour
 		{
 			if (dist >= 1000)
 			{
-				DistanceTxt.text = string.Empty + (dist /1000).ToString ("f2") + " km";
+				DistanceTxt.text = (dist /1000).ToString ("f2") + " km";
 			}
 			else
 			{
-				DistanceTxt.text = string.Empty + dist.ToString ("f0") + " m";
+				DistanceTxt.text = dist.ToString ("f0") + " m";
 			}
 
 			// Scoring is 1 point per metre, 500 per close overtake and 100 per top-speed unit; for

@@ -89,14 +89,14 @@ public class ScorePanelManager : MonoBehaviour
 
 	void Update()
 	{
-		distCashTxt.text = string.Empty + Mathf.Round (currDist * 500);
-		closeCallsCashTxt.text = string.Empty + currCalls * 50;
-		topspeedCashTxt.text = string.Empty + currTopSpeed * 10;
+		distCashTxt.text = Mathf.Round (currDist * 500).ToString ();
+		closeCallsCashTxt.text = (currCalls * 50).ToString ();
+		topspeedCashTxt.text = (currTopSpeed * 10).ToString ();
 		// Score uses higher weights than cash: per km 1000 against 500, per close call 500 against
 		// 50, per top-speed unit 100 against 10.
 		currScore = Mathf.RoundToInt (currDist * 1000 + currCalls * 500 + currTopSpeed * 100);
-		totalCashTxt.text = string.Empty + currMoney;
-		totalScoreTxt.text = string.Empty + currScore;
+		totalCashTxt.text = currMoney.ToString ();
+		totalScoreTxt.text = currScore.ToString ();
 		// Once the count reaches the GameManager total it is clamped there and the count-up sound
 		// stops.
 		if (currMoney >= totalMoney) {
