@@ -69,7 +69,7 @@ public class GameManager : MonoBehaviour
     public Sprite soundOn;
     public Sprite soundOff;
 
-    GameObject Canvaz;
+    GameObject canvas;
 
 	int music = 1;
 	int sound = 1;
@@ -147,23 +147,23 @@ public class GameManager : MonoBehaviour
         }
 
 
-        Canvaz = GameObject.FindGameObjectWithTag("Canvas");
+        canvas = GameObject.FindGameObjectWithTag("Canvas");
 		// Movement 0 means manual controls, so canvas child 0 is shown; 1 means accelerometer, so
 		// child 1 is shown.
 		if (movement == 0)
 		{
 			accelBtn.SetActive(true);
 			manualBtn.SetActive(false);
-			Canvaz.transform.GetChild(0).gameObject.SetActive(true);
-			Canvaz.transform.GetChild(1).gameObject.SetActive(false);
+			canvas.transform.GetChild(0).gameObject.SetActive(true);
+			canvas.transform.GetChild(1).gameObject.SetActive(false);
 			accelerometer = false;
 		}
 		else
 		{
 			accelBtn.SetActive(false);
 			manualBtn.SetActive(true);
-			Canvaz.transform.GetChild(1).gameObject.SetActive(true);
-			Canvaz.transform.GetChild(0).gameObject.SetActive(false);
+			canvas.transform.GetChild(1).gameObject.SetActive(true);
+			canvas.transform.GetChild(0).gameObject.SetActive(false);
 			accelerometer = true;
 		}
 
@@ -379,8 +379,8 @@ public class GameManager : MonoBehaviour
             PlayerPrefs.SetInt(MenuManager.movementKEY, movement);
             accelerometer = false;
 
-            Canvaz.transform.GetChild(0).gameObject.SetActive(true);
-            Canvaz.transform.GetChild(1).gameObject.SetActive(false);
+            canvas.transform.GetChild(0).gameObject.SetActive(true);
+            canvas.transform.GetChild(1).gameObject.SetActive(false);
 			accelBtn.SetActive(true);
 			manualBtn.SetActive(false);
 		}
@@ -391,8 +391,8 @@ public class GameManager : MonoBehaviour
             PlayerPrefs.SetInt(MenuManager.movementKEY, movement);
             accelerometer = true;
 
-            Canvaz.transform.GetChild(1).gameObject.SetActive(true);
-            Canvaz.transform.GetChild(0).gameObject.SetActive(false);
+            canvas.transform.GetChild(1).gameObject.SetActive(true);
+            canvas.transform.GetChild(0).gameObject.SetActive(false);
 			accelBtn.SetActive(false);
 			manualBtn.SetActive(true);
 		}
