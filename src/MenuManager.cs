@@ -51,7 +51,7 @@ public class MenuManager : MonoBehaviour
 	void Update()
 	{
 		if (Input.GetKeyDown (KeyCode.Escape)) {
-			quitPanel.gameObject.SetActive (true);
+			quitPanel.SetActive (true);
 		}
 	}
 

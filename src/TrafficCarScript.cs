@@ -33,7 +33,7 @@ public class TrafficCarScript : MonoBehaviour
 		rb = gameObject.GetComponent<Rigidbody> ();
 		// Child 0 must be the front ray origin and child 1 must carry the brake Animation used in
 		// SlowDown.
-		rayPt = gameObject.transform.GetChild (0).transform;
+		rayPt = gameObject.transform.GetChild (0);
 		forwardRay = new Ray (rayPt.position, Vector3.forward);
 		leftForwardRay = new Ray (rayPt.position, new Vector3(1,0,1));
 		leftForwardRay = new Ray (rayPt.position, new Vector3(-1,0,1));

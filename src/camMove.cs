@@ -21,9 +21,9 @@ public class camMove : MonoBehaviour {
 	void Update () 
 	{
 		if (!offsetNow) {
-			transform.position = new Vector3(transform.position.x, transform.position.y, car.transform.position.z);
+			transform.position = new Vector3(transform.position.x, transform.position.y, car.position.z);
 		}else {
-			transform.position = new Vector3(transform.position.x, transform.position.y, car.transform.position.z - zOffset);
+			transform.position = new Vector3(transform.position.x, transform.position.y, car.position.z - zOffset);
 		}
 	}
 
