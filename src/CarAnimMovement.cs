@@ -113,8 +113,6 @@ public class CarAnimMovement: MonoBehaviour
         FXCOMBO = GameObject.Find("FXCOMBO");
         FXCOMBO.SetActive(false);
 
-        closeComboBar.SetActive(false);
-
         NOSEffect = GameObject.Find("TurboEffect");
         NOSEffect.SetActive(false);
         // Sound defaults to on (1) when no preference is stored. Only 0 mutes it.

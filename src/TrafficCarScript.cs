@@ -35,7 +35,6 @@ public class TrafficCarScript : MonoBehaviour
 		// SlowDown.
 		rayPt = gameObject.transform.GetChild (0);
 		forwardRay = new Ray (rayPt.position, Vector3.forward);
-		leftForwardRay = new Ray (rayPt.position, new Vector3(1,0,1));
 		leftForwardRay = new Ray (rayPt.position, new Vector3(-1,0,1));
 		rightForwardRay = new Ray (rayPt.position, new Vector3(1,0,1));
 		rightImmediateRay = new Ray(rayPt.position, new Vector3(1,0,0));
